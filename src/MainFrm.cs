@@ -21,6 +21,7 @@ namespace Shp2MDB
         private string strTargetFileName;                                            //输出的MDB文件名字
         private ProcessBarTool mProcessBar;                                          //声明进度条
         List<string> gTxtLineList;                                                    //记录txt每行内容
+        private int mFailedCount;                                                    //转换失败的shp个数
         #endregion
 
         #region 构造函数
@@ -41,8 +42,8 @@ namespace Shp2MDB
         {
             GetStrPath();
             // The whole batch runs inside Load, before the window is shown, and the process then
-            // ends here with exit code 0 whatever happened to each path.
-            System.Environment.Exit(0);
+            // ends here with exit code 1 if a shapefile failed to convert, otherwise 0.
+            System.Environment.Exit(mFailedCount == 0 ? 0 : 1);
             Close();
         }
         #endregion
@@ -76,6 +77,7 @@ namespace Shp2MDB
                 {
                     gTxtLineList.Add(strLine.ToString());
                 }
+                sr.Close();
             }
             else//如果文件不存在就退回
             {
@@ -151,6 +153,7 @@ namespace Shp2MDB
 
             //记录了每个shp的id
             int mCount = 0;
+            int mFailedBefore = mFailedCount;
             //如果没有了就退回
             while (pDataset != null)
             {
@@ -167,8 +170,8 @@ namespace Shp2MDB
             //处理完后删掉产生的临时文件夹来的shp
             UnLock(pWSF);
             // Schema locking is turned off on the shapefile factory before its folder is deleted
-            // with everything in it.
-            DeleteShpFolder(mPath, mFileType);
+            // with everything in it. The folder is kept if one of its shapefiles failed to convert.
+            if (mFailedCount == mFailedBefore) DeleteShpFolder(mPath, mFileType);
             //修改进度条的状态为真就释放
             mProcessBar.CurrentValue = 100;
             mProcessBar.IsStopProcess = true;
@@ -385,8 +388,9 @@ namespace Shp2MDB
                     }
                     catch (Exception ex)
                     {
-                        // A failure is only reported, and the loop in StartDo carries on with the
-                        // next shapefile.
+                        // A failure is reported and counted, so StartDo keeps the shapefile folder,
+                        // and the loop in StartDo carries on with the next shapefile.
+                        mFailedCount++;
                         MessageBox.Show(ex + "\r\nShape文件名称不能为纯数字。");
                     }
                     // Only the first geometry field is used, so each shapefile is converted once.

@@ -136,16 +136,19 @@ namespace Shp2MDB.Tests
         }
 
         [Fact]
-        public void ShapefileNamedWithDigitsAloneIsReportedAndLeftOut()
+        public void ShapefileNamedWithDigitsAloneIsReportedAndLeftOutAndItsFolderKept()
         {
             WritePolygons(@"proj\TOMDB", "123");
             WritePolygons(@"proj\TOMDB", "Roads");
-            WriteList(@"proj\Plan.mdb");
+            WritePolygons(@"other\TOGDB", "Roads");
+            WriteList(@"proj\Plan.mdb", @"other\Plan.gdb");
 
             RunBatch();
 
             Assert.Contains("Shape文件名称不能为纯数字", mMessages.Single());
             Assert.Equal(new[] { "Roads" }, ClassNames(@"proj\Plan.mdb"));
+            Assert.True(Directory.Exists(@"proj\TOMDB"));
+            Assert.False(Directory.Exists(@"other\TOGDB"));
         }
 
         [Fact]
