@@ -17,7 +17,7 @@ namespace Shp2MDB
     {
         #region 成员变量
         private string strShapeFolder;                                               //待转换的SHP文件所在目录
-        private string strTargetFoderPath;                                           //输出的MDB所在目录
+        private string strTargetFolderPath;                                          //输出的MDB所在目录
         private string strTargetFileName;                                            //输出的MDB文件名字
         private ProcessBarTool mProcessBar;                                          //声明进度条
         List<string> gTxtLineList;                                                    //记录txt每行内容
@@ -75,7 +75,7 @@ namespace Shp2MDB
                 string strLine;
                 while ((strLine = sr.ReadLine()) != null)
                 {
-                    gTxtLineList.Add(strLine.ToString());
+                    gTxtLineList.Add(strLine);
                 }
                 sr.Close();
             }
@@ -272,9 +272,9 @@ namespace Shp2MDB
                 // must end in ".mdb" in any case, otherwise LastIndexOf returns -1 and Remove
                 // throws.
                 strTargetFileName = pTargetFileName.Remove(pTargetFileName.ToLower().LastIndexOf(".mdb"), 4);
-                strTargetFoderPath = mPath.Substring(0, index);
+                strTargetFolderPath = mPath.Substring(0, index);
                 IWorkspaceFactory pWorkspaceFactory = new AccessWorkspaceFactory();
-                pWorkspaceFactory.Create(strTargetFoderPath, strTargetFileName, null, 0);
+                pWorkspaceFactory.Create(strTargetFolderPath, strTargetFileName, null, 0);
                 pFWorkspace = pWorkspaceFactory.OpenFromFile(mPath, 0);
                 UnLock(pWorkspaceFactory);   //增加创建后释放连接
             }
@@ -286,9 +286,9 @@ namespace Shp2MDB
                 // Same rule as for mdb: "Plan.gdb" becomes "Plan", and a name ending in "gdb"
                 // without the dot makes Remove throw.
                 strTargetFileName = pTargetFileName.Remove(pTargetFileName.ToLower().LastIndexOf(".gdb"), 4);
-                strTargetFoderPath = mPath.Substring(0, index);
+                strTargetFolderPath = mPath.Substring(0, index);
                 IWorkspaceFactory pWorkspaceFactory = new FileGDBWorkspaceFactory();
-                pWorkspaceFactory.Create(strTargetFoderPath, strTargetFileName, null, 0);
+                pWorkspaceFactory.Create(strTargetFolderPath, strTargetFileName, null, 0);
                 pFWorkspace = pWorkspaceFactory.OpenFromFile(mPath, 0);
             }
             return pFWorkspace;
@@ -416,12 +416,12 @@ namespace Shp2MDB
             {
                 strShapeFolder = dlg.SelectedPath;
                 int index = strShapeFolder.LastIndexOf("\\");
-                strTargetFoderPath = strShapeFolder.Substring(0, index);
+                strTargetFolderPath = strShapeFolder.Substring(0, index);
                 strTargetFileName = strShapeFolder.Substring(index + 1);
 
                 ShpInTxt.Text = strShapeFolder;
                 // For example, folder "D:\data\roads" suggests "D:\data\roads.mdb".
-                MDBOutTxt.Text = strTargetFoderPath + "\\" + strTargetFileName + ".mdb";
+                MDBOutTxt.Text = strTargetFolderPath + "\\" + strTargetFileName + ".mdb";
             }
         }
 
